@@ -122,6 +122,7 @@ public static class Play
                     case AudioSource s when s.clip != null: parts.Add("audio " + s.clip?.name + " vol " + s.volume.ToString("0.##", CultureInfo.InvariantCulture)); break;
                     case ParticleSystem s: parts.Add(s.isPlaying ? "particles playing" : "particles stopped"); break;
                     case DragObjek d: parts.Add("item " + d.IdBarangHilang + " " + Describe(d)); break;
+                    case Creditscroll: parts.Add("at y " + go.transform.localPosition.y.ToString("0.#", CultureInfo.InvariantCulture)); break;
                 }
             }
             if (parts.Count > 0) Console.WriteLine("  " + Path(go.transform) + ": " + string.Join(", ", parts));
