@@ -35,7 +35,7 @@ public static class Play
         }
     }
 
-    /// <summary>Starts the engine anew on that scene and runs its first frame.</summary>
+    /// <summary>Starts the engine anew on that scene and runs the frames that load and start it.</summary>
     public static void Open(string scene)
     {
         EngineLoop.Reset();
@@ -43,7 +43,7 @@ public static class Play
         EngineLoop.Run(2 * EngineLoop.FrameTime);
     }
 
-    public static void Execute(string line)
+    static void Execute(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
@@ -105,7 +105,7 @@ public static class Play
         return string.Format(CultureInfo.InvariantCulture, "at ({0:0.#}, {1:0.#}) alpha {2}", p.x, p.y, icon.GetComponent<CanvasGroup>().alpha);
     }
 
-    public static void Show()
+    static void Show()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name + ", time scale " + Time.timeScale);
         foreach (GameObject go in All())
