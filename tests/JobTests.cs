@@ -14,6 +14,16 @@ public class JobTests
 
     static string Score => Game.Text("ScoreText");
 
+    /// <summary>The transition shows at once; the scene stays for just under half a second, then changes.</summary>
+    static void LoadsHalfASecondAfter(string transition, string from, string to)
+    {
+        Assert.True(Game.Find<Transform>(transition).gameObject.activeSelf);
+        EngineLoop.Run(0.45f);
+        Assert.Equal(from, Scene);
+        EngineLoop.Run(0.1f);
+        Assert.Equal(to, Scene);
+    }
+
     [Fact]
     public void MenuMusicFadesInAndMasterAudioLivesOn()
     {
@@ -44,11 +54,7 @@ public class JobTests
         Play.Open("MainMenu");
         Play.Click("credits");
         Play.Click("play");
-        Assert.True(Game.Find<Transform>("TransitionPanel").gameObject.activeSelf);
-        EngineLoop.Run(0.45f);
-        Assert.Equal("MainMenu", Scene);
-        EngineLoop.Run(0.1f);
-        Assert.Equal("Credits", Scene);
+        LoadsHalfASecondAfter("TransitionPanel", "MainMenu", "Credits");
     }
 
     [Fact]
@@ -209,11 +215,7 @@ public class JobTests
         Assert.Equal("4", Score);
         ScoreSystem.singleton.ReportScoreRemoveMistaken(3);
         Assert.Equal("0", Score);
-        Assert.True(Game.Find<Transform>("Transition").gameObject.activeSelf);
-        EngineLoop.Run(0.45f);
-        Assert.Equal("Game", Scene);
-        EngineLoop.Run(0.1f);
-        Assert.Equal("GameOver", Scene);
+        LoadsHalfASecondAfter("Transition", "Game", "GameOver");
     }
 
     [Fact]
