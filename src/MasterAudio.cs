@@ -23,7 +23,7 @@ public class MasterAudio : MonoBehaviour
         }
         else
         {
-            Destroy(this);
+            Destroy(gameObject);
         }
     }
 
@@ -54,9 +54,9 @@ public class MasterAudio : MonoBehaviour
         // about 0.5 s each way.
         WaitForSeconds waitTime = new WaitForSeconds(volChangeInterval);
         int phaseID = 0;    // 0: Fade out, 1: Fade in, 2: Done
-        // An empty source has nothing to fade out, so it starts silent and goes straight to
-        // fade-in.
-        if (musicSource[sourceID].clip == null)
+        // An empty or silent source has nothing to fade out, so it starts silent and goes
+        // straight to fade-in.
+        if (musicSource[sourceID].clip == null || musicSource[sourceID].volume <= 0)
         {
             musicSource[sourceID].volume = 0;
             phaseID = 1;

@@ -22,6 +22,7 @@ public class ScoreSystem : MonoBehaviour
 	[SerializeField] private Text reviewText;
 	[SerializeField] private string gameOverScene;
 	[SerializeField] private GameObject transitionOffObj;
+	private Coroutine gameOverRoutine;
 
     // Start is called before the first frame update
     void Start()
@@ -80,9 +81,13 @@ public class ScoreSystem : MonoBehaviour
 
     void GameOverTrigger()
     {
-        transitionOffObj.SetActive(true);
-        // The transition object shows for 0.5 s before the game-over scene loads.
-        StartCoroutine(DelayGameOver());
+        // Later penalties at 0 are ignored once the game over has started.
+        if (gameOverRoutine == null)
+        {
+            transitionOffObj.SetActive(true);
+            // The transition object shows for 0.5 s before the game-over scene loads.
+            gameOverRoutine = StartCoroutine(DelayGameOver());
+        }
     }
 
     private IEnumerator DelayGameOver()

@@ -32,6 +32,10 @@ public class JobTests
         Assert.True(Music(0).volume < 1);
         EngineLoop.Run(1);
         Assert.Equal(1, Music(0).volume);
+        Music(0).volume = 0;
+        MasterAudio.singleton.PlayMusicOverride(Music(0).clip, 0);
+        EngineLoop.Run(1);
+        Assert.Equal(1, Music(0).volume);
         MasterAudio first = MasterAudio.singleton;
         Play.Click("play");
         EngineLoop.Run(1);
