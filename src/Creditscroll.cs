@@ -13,7 +13,6 @@ public class Creditscroll : MonoBehaviour
     void Update()
     {
         Vector2 autoMove = rectTransform.localPosition;
-        autoMove = rectTransform.localPosition;
         if (autoMove.y < 1000f)
         {
             // Scaling by deltaTime keeps the speed steady across frame rates. Example: starting at

@@ -85,7 +85,7 @@ public class DragObjek : MonoBehaviour, IDragHandler, IEndDragHandler, IBeginDra
         if (transform.localPosition.y > maxLimit.localPosition.y && !_kenaTargetBenarAtauSalah)
         {
             Vector2 pointup = new Vector2(transform.localPosition.x, maxLimit.localPosition.y);
-            transform.localPosition = (Vector3)pointup;
+            transform.localPosition = pointup;
             _melewatiBatas_Y = false;
         }
     }

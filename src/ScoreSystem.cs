@@ -44,7 +44,7 @@ public class ScoreSystem : MonoBehaviour
     void UpdateDisplay()
     {
     	// F0 rounds to a whole number for display only. currScore keeps its fraction.
-    	reviewText.text = (currScore).ToString("F0");
+    	reviewText.text = currScore.ToString("F0");
     }
 
     public void ReportScoreAdd(int changeValue)
