@@ -89,12 +89,12 @@ public class ManagerInventory : MonoBehaviour
     private void SpawnItem(int itemID){
         // Position is random within the spawn parent, x in 50..460 and y in 40..80, without
         // overlap checks.
-        float minPanjang = Random.Range(50f, 460f);
-        float minLebar = Random.Range(40f, 80f);
+        float posisiX = Random.Range(50f, 460f);
+        float posisiY = Random.Range(40f, 80f);
         
         GameObject SpawnedItem = Instantiate(_spawnBarang,_tempatSpawn.transform);
         RectTransform spawnedItemRect = SpawnedItem.GetComponent<RectTransform>();
-        spawnedItemRect.anchoredPosition = new Vector2(minPanjang,minLebar);
+        spawnedItemRect.anchoredPosition = new Vector2(posisiX,posisiY);
 
         ItemObj item = _itemLibrary.GetItem(itemID);
         spawnedItemRect.sizeDelta = new Vector2(item.iconSize, item.iconSize);
